@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class RocketBlast : Bullet
+{
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}

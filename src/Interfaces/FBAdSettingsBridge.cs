@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace AudienceNetwork
+{
+    internal interface IAdSettingsBridge
+    {
+        void addTestDevice(string deviceID);
+        void setUrlPrefix(string urlPrefix);
+    }
+}
