@@ -258,6 +258,7 @@ public class GameDirector : MonoBehaviour {
     }
 
     private void ShowGameWinMenu() {
+        PlayerPrefs.SetInt(string.Format(Constants.MenuSettings.LEVEL_UNLOCKED_PREF + "{0}", Application.loadedLevel), 1);
         gameWon = true;
         PauseAllAudio(true);
         PauseGame(gameWon);

@@ -215,7 +215,7 @@ public class InGameCanvas : MonoBehaviour
         Constants.InGameSettings.TUTORIAL_DELAY_MODE = false;
     }
 
-    public void NextTutorial(Vector2 moveVector, bool shouldJump, bool shootState, bool isOnRage)
+    public void NextTutorial(Vector2 moveVector, bool shouldJump, bool shootState, bool isOnRage = false)
     {
         if (Constants.InGameSettings.TUTORIAL_DELAY_MODE)
             return;

@@ -1,0 +1,6 @@
+public static class GlobalStats {
+
+	public static int LevelKillsCounter;
+	public static int BonusKillCounter;
+	public static int KillstreakCounter;
+}
