@@ -64,7 +64,11 @@ public static class Player {
             foreach (BonusObject bonus in UnityEngine.Object.FindObjectsOfType(typeof(BonusObject)))
                 if (Mathf.Abs(bonus.transform.position.x) < 8f) target = bonus;
         if (target != null) Aim((Vector2)target.transform.position - me - new Vector2(0, 0.3f)); else StopAiming();
-        if (Mathf.Abs(me.x) > 2f) Slide(me.x > 0 ? 0.1f : 0.9f); else StopSliding();
+        // A shielded boss is fought from behind its shield.
+        float goal = 0f;
+        var shield = target is Boss ? target.GetComponentInChildren<BossShield>() : null;
+        if (shield) goal = Mathf.Clamp(target.transform.position.x + (shield.transform.position.x < target.transform.position.x ? 3f : -3f), -7f, 7f);
+        if (Mathf.Abs(me.x - goal) > 1.5f) Slide(me.x > goal ? 0.1f : 0.9f); else StopSliding();
         if (Constants.InGameSettings.TUTORIAL_MODE) Tutorial(); else if (best < 1.5f) Jump();
         if (target is Enemy && Hud.RageBarProgressImage.fillAmount >= 1f) Rage();
         Host.Step();

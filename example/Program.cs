@@ -20,6 +20,7 @@ public static class Program {
         if (!downloaded) { Console.WriteLine("[player] the content download did not finish: is the server stand-in running?"); return 1; }
         Host.Run(0.5f);
 
+        if (!Player.Find("CharacterMenu") && at >= 0) Player.Tap("Heroes", () => Player.Menu.ShowCharacterSelect());
         if (Player.Find("CharacterMenu")) Player.ChooseHero(hero);
         Console.WriteLine("[player] hero: " + Scenes.Heroes[PlayerPrefs.GetInt(Constants.MenuSettings.SELECTED_CHARACTER_PREF, 0)]);
         for (int i = 1; i < level; i++) PlayerPrefs.SetInt(Constants.MenuSettings.LEVEL_UNLOCKED_PREF + i, 1);

@@ -175,7 +175,7 @@ public static class Scenes {
         menu.settingSlidersParent = Hidden(UI("SettingSliders", main, -200, -100));
         menu.MusicSlider = Img("MusicSlider", menu.settingSlidersParent.transform, 0, 40, 300, 30).gameObject.AddComponent<Slider>();
         menu.SfxSlider = Img("SfxSlider", menu.settingSlidersParent.transform, 0, -40, 300, 30).gameObject.AddComponent<Slider>();
-        Buttons(main, 550, 300, 0, -70, "Scores", "Facebook", "Pollz", "StorePage");
+        Buttons(main, 550, 300, 0, -70, "Scores", "Facebook", "Pollz", "StorePage", "Heroes");
         menu.homeCharacters = UI("HomeCharacters", main, -300, 50).transform;
         menu.secondCharacters = UI("SecondCharacters", main, 300, 50).transform;
         foreach (var hero in Heroes) { Img(hero, menu.homeCharacters, 0, 0, 200, 300); Img(hero, menu.secondCharacters, 0, 0, 200, 300); }
@@ -451,7 +451,7 @@ public static class Scenes {
         go.tag = Constants.ObjectTags.ENEMY_TAG;
         go.layer = layer;
         var boss = go.AddComponent<Boss>();
-        boss.BossNumber = number; boss.Health = 400f * number; boss.MoveSpeed = 0.5f; boss.HitDamage = 20f;
+        boss.BossNumber = number; boss.Health = 1500f * number; boss.MoveSpeed = 0.5f; boss.HitDamage = 20f;
         boss.ShootInterval = 2f; boss.ShootForce = new Vector2(250f, 300f);
         boss.IdleDistance = 4f; boss.CharacterDistanceToStop = 5f; boss.EvadeDistance = 2.5f; boss.EvadeSpeed = 3f;
         boss.HasShield = number == 2;

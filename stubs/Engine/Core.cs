@@ -31,7 +31,7 @@ namespace UnityEngine {
         public static Object[] FindObjectsOfType(Type type) {
             var found = new List<Object>();
             foreach (var go in Engine.objects)
-                if (!go.destroyed && go.activeInHierarchy)
+                if (!go.destroyed && !go.prefab && go.activeInHierarchy)
                     foreach (var c in go.components) if (type.IsInstanceOfType(c) && !c.destroyed) found.Add(c);
             var array = (Object[])Array.CreateInstance(type, found.Count);
             found.CopyTo(array);
@@ -297,7 +297,7 @@ namespace UnityEngine {
         static void CopyFields(Component from, Component to, Dictionary<Object, Object> map) {
             for (var t = from.GetType(); t != typeof(Component); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) {
-                    if (f.IsNotSerialized) continue;
+                    if ((f.Attributes & FieldAttributes.NotSerialized) != 0) continue;
                     if (t.Assembly != typeof(Engine).Assembly && (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField))))) continue;
                     f.SetValue(to, Remap(f.GetValue(from), map));
                 }
