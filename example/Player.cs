@@ -13,7 +13,7 @@ public static class Player {
     public static MainCharacter Hero { get { var go = GameObject.FindGameObjectWithTag(Constants.ObjectTags.CHARACTER_TAG); return go ? go.GetComponent<MainCharacter>() : null; } }
 
     // A tap on a button: it becomes the selected object, its OnClick callback runs, and a frame passes.
-    public static void Tap(GameObject button, Action onClick) { Host.Click(button, onClick); Host.Step(); }
+    public static void Tap(GameObject button, Action onClick) { Debug.Log("[player] taps " + button.name); Host.Click(button, onClick); Host.Step(); }
     public static void Tap(string button, Action onClick) { Tap(Find(button), onClick); }
 
     // ---- menu ----
