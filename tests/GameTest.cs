@@ -1,6 +1,7 @@
 // Shared set-up: a fresh engine, data folder and game state for each test, the example's scenes registered.
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -13,9 +14,10 @@ public abstract class GameTest : IDisposable {
         Host.Reset();
         Host.DataPath = Data;
         Environment.SetEnvironmentVariable("GAME_SERVER", null);
-        foreach (var f in typeof(Constants.InGameSettings).GetFields())
-            if (f.IsStatic && !f.IsLiteral && f.FieldType == typeof(bool)) f.SetValue(null, false);
-        Constants.WebServiceParameters.ZombiezJokesDownloaded = Constants.WebServiceParameters.UnlockDataDownloaded = false;
+        // The game's static flags all start false in a new process (tutorial, arena, shop, download and init flags).
+        foreach (var type in typeof(GameDirector).Assembly.GetTypes())
+            foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                if (!f.IsLiteral && f.FieldType == typeof(bool)) f.SetValue(null, false);
         GlobalStats.LevelKillsCounter = GlobalStats.BonusKillCounter = GlobalStats.KillstreakCounter = 0;
         Scenes.Register();
     }
