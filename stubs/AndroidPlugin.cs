@@ -11,11 +11,12 @@ namespace com.TallaVan.ElectionWarz {
         public static IReadOnlyList<int> Leaderboard => scores;
         public static IReadOnlyList<KeyValuePair<string, string>> Events => events;
         public static bool SignedIn { get; private set; }
+        public static int LeaderboardShows { get; private set; }
         public static (string imagePath, string message, string url, float cropRatio)? LastShare { get; private set; }
 
         internal static void ResetState() {
             requests.Clear(); scores.Clear(); events.Clear();
-            SignedIn = false; LastShare = null;
+            SignedIn = false; LastShare = null; LeaderboardShows = 0;
         }
 
         static void Log(string s) => Debug.Log("[AndroidPlugin] " + s);
@@ -39,7 +40,7 @@ namespace com.TallaVan.ElectionWarz {
             scores.Sort((a, b) => b.CompareTo(a));
             Log("submitScore " + score);
         }
-        public static void showLeaderboard() => Log("leaderboard: " + (scores.Count == 0 ? "empty" : string.Join(", ", scores)));
+        public static void showLeaderboard() { LeaderboardShows++; Log("leaderboard: " + (scores.Count == 0 ? "empty" : string.Join(", ", scores))); }
         public static void shareImage(string imagePath, string message, string url, float cropRatio) {
             LastShare = (imagePath, message, url, cropRatio);
             Log("shareImage " + imagePath + " \"" + message + "\" " + url + " crop " + cropRatio);
