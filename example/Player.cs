@@ -43,7 +43,7 @@ public static class Player {
         if (stick) Host.Drag(stick, at); else if (Hud.joystick.activeInHierarchy) Host.PointerDown(stick = Hud.joystick, at);
     }
     public static void StopAiming() { if (stick) Host.PointerUp(stick, stick.transform.position); stick = null; }
-    public static void Rage() { Hud.CanvasButtonCallback(0); }
+    public static void Rage() { if (Hud.rageButton.activeInHierarchy) Hud.CanvasButtonCallback(0); }
     public static void Pause() { Hud.CanvasButtonCallback(1); }
 
     public static bool Won { get { return Find("GameWinCanvas"); } }

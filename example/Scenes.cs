@@ -590,6 +590,8 @@ public static class Scenes {
         return pause;
     }
 
+    // The game-over and win canvases end with the iPhone 4 and iPad layouts (second to last, last) that the scripts pick by aspect.
+    static readonly string[] DevicePanels = { "Iphone4Panel", "IpadPanel" };
     static GameOver GameOverCanvas(InGameCanvas hud) {
         var go = Canvas("GameOverCanvas");
         Sound(go, "GameOverSound", 2f);
@@ -597,28 +599,34 @@ public static class Scenes {
         var over = go.AddComponent<GameOver>();
         var t = go.transform;
         Hidden(UI("PhonePanel", t));
+        GameOverLayout(t, over);
+        foreach (var panel in DevicePanels) GameOverLayout(Hidden(UI(panel, t)).transform, null);
+        over.MainMenuMusic = new AudioClip("MenuMusic", 60f);
+        ShopPrefabs(over);
+        return over;
+    }
+    static void GameOverLayout(Transform t, GameOver over) {
         Img("RedBc", t, 0, 0, Screen.width * 0.8f, Screen.height);
         var bubble = Hidden(Img("SpeakBubble", t, 200, 150, 400, 150).gameObject);
         bubble.GetComponent<Image>().enabled = false;
         Label("Joke", bubble.transform);
-        over.charZombiesParent = CharacterAnimation(t);
-        over.zombiesParent = UI("ZombieAnimation", t, 300, 0).transform;
-        foreach (var zombie in new[] { "Walker", "Jumper", "BushMan", "Flyer", "Troll", "Shoop" }) Hidden(Img(zombie, over.zombiesParent, 0, 0, 200, 300).gameObject);
-        over.ZombiesKilledTextObject = UI("ZombiesKilled", t, 0, -150);
-        Label("Title", over.ZombiesKilledTextObject.transform, 0, 0, "Zombies killed");
-        Label("Count", over.ZombiesKilledTextObject.transform, 0, -40, "0");
-        var arenaKills = UI("EnemiesArenaKillcount", t, 0, -250);
-        over.BonusText = Label("KillBonus", arenaKills.transform);
+        var heroes = CharacterAnimation(t);
+        var zombies = UI("ZombieAnimation", t, 300, 0).transform;
+        foreach (var zombie in new[] { "Walker", "Jumper", "BushMan", "Flyer", "Troll", "Shoop" }) Hidden(Img(zombie, zombies, 0, 0, 200, 300).gameObject);
+        var killed = UI("ZombiesKilled", t, 0, -150);
+        Label("Title", killed.transform, 0, 0, "Zombies killed");
+        Label("Count", killed.transform, 0, -40, "0");
+        var bonus = Label("KillBonus", UI("EnemiesArenaKillcount", t, 0, -250).transform);
         Buttons(t, -300, -300, 300, 0, "Restart", "Menu", "Share");
-        over.MainMenuMusic = new AudioClip("MenuMusic", 60f);
-        ShopPrefabs(over);
-        return over;
+        if (over == null) return;
+        over.charZombiesParent = heroes; over.zombiesParent = zombies; over.ZombiesKilledTextObject = killed; over.BonusText = bonus;
     }
     static GameObject WinCanvas() {
         var go = Canvas("GameWinCanvas");
         Label("LevelCompleted", go.transform, 0, 250, "LEVEL COMPLETED");
         CharacterAnimation(go.transform);
         Buttons(go.transform, -200, -300, 400, 0, "Menu", "Next");
+        foreach (var panel in DevicePanels) CharacterAnimation(Hidden(UI(panel, go.transform)).transform);
         return go;
     }
     static Transform CharacterAnimation(Transform canvas) {
