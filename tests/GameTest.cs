@@ -1,6 +1,9 @@
 // Shared set-up: a fresh engine, data folder and game state for each test, the example's scenes registered.
 using System;
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -30,6 +33,17 @@ public abstract class GameTest : IDisposable {
         Host.LoadScene(level);
         Host.Run(1f);
     }
+
+    // Sends the game's addresses to a free local port (where a test may start the server stand-in); returns it.
+    protected static int ServeAt() {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:" + port);
+        return port;
+    }
+    protected static T[] All<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 
     public virtual void Dispose() {
         Assert.Empty(Host.Errors);

@@ -11,7 +11,6 @@ public class LevelRulesTests : GameTest {
         for (float t = 0; t < maxSeconds && !done(); t += 1f / 60f) Player.PlayFrame();
         return done();
     }
-    static T[] All<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
     // A flying zombie's bomb dropped on the hero; returns the hero's health loss.
     static float ShotHits() {
         var hero = Player.Hero;

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Xml.Linq;
 using GameServerStandIn;
 using Heyzap;
@@ -17,7 +15,6 @@ public class LevelTests : GameTest {
     GameServer server;
     public override void Dispose() { server?.Dispose(); base.Dispose(); }
 
-    static T[] All<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
     static int Count(string name) { return All<Transform>().Count(t => t.name == name); }
     static bool Play(Func<bool> done, float maxSeconds) {
         for (float t = 0; t < maxSeconds && !done(); t += 1f / 60f) Player.PlayFrame();
@@ -51,15 +48,6 @@ public class LevelTests : GameTest {
         }, maxSeconds);
         Player.StopAiming();
         return killed;
-    }
-    // The game's addresses go to a free local port; returns it.
-    static int ServeAt() {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:" + port);
-        return port;
     }
     static string WeaponName() { return Player.Hero.GetComponentInChildren<Weapon>().name; }
 

@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using GameServerStandIn;
 using Heyzap;
 using UnityEngine;
@@ -13,20 +11,12 @@ using W = Constants.WebServiceParameters;
 using Plugin = com.TallaVan.ElectionWarz.AndroidPlugin;
 
 public class MenuTests : GameTest {
-    readonly int port = FreePort();
-    GameServer server;
-
     // Without a server of its own, a test's downloads reach a closed local port.
-    public MenuTests() { Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:" + port); }
+    readonly int port;
+    GameServer server;
+    public MenuTests() { port = ServeAt(); }
     public override void Dispose() { server?.Dispose(); base.Dispose(); }
 
-    static int FreePort() {
-        var l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        int p = ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
-        return p;
-    }
     void Serve() { server = new GameServer(port); server.Start(); }
     static bool Downloaded() { return PlayerPrefs.GetInt(M.ADDITIONAL_CONTENT_DOWNLAODED) == 1; }
     static int PngWidth(string file) { var b = File.ReadAllBytes(file); return b[18] << 8 | b[19]; }
