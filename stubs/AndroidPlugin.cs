@@ -10,13 +10,12 @@ namespace com.TallaVan.ElectionWarz {
         public static IReadOnlyList<string> Requests => requests;
         public static IReadOnlyList<int> Leaderboard => scores;
         public static IReadOnlyList<KeyValuePair<string, string>> Events => events;
-        public static bool SignedIn { get; private set; }
         public static int LeaderboardShows { get; private set; }
         public static (string imagePath, string message, string url, float cropRatio)? LastShare { get; private set; }
 
         internal static void ResetState() {
             requests.Clear(); scores.Clear(); events.Clear();
-            SignedIn = false; LastShare = null; LeaderboardShows = 0;
+            LastShare = null; LeaderboardShows = 0;
         }
 
         static void Log(string s) => Debug.Log("[AndroidPlugin] " + s);
@@ -34,7 +33,7 @@ namespace com.TallaVan.ElectionWarz {
         public static string getPresidentsPrice(int index) => Price("getPresidentsPrice " + index);
         public static string getBundlesPrice(int index) => Price("getBundlesPrice " + index);
 
-        public static void authenticate() { SignedIn = false; Log("authenticate: no game service here, signed out"); }
+        public static void authenticate() { Log("authenticate: no game service here, signed out"); }
         public static void submitScore(int score) {
             scores.Add(score);
             scores.Sort((a, b) => b.CompareTo(a));

@@ -14,12 +14,11 @@ namespace UnityEngine {
         public bool isPlaying { get; private set; }
         public bool isPaused { get; private set; }
         public AudioClip lastOneShot { get; private set; }
-        public int oneShotCount { get; private set; }
         public void Play() { isPlaying = true; isPaused = false; }
         public void Stop() { isPlaying = isPaused = false; }
         public void Pause() { if (isPlaying) { isPlaying = false; isPaused = true; } }
         public void UnPause() { if (isPaused) { isPaused = false; isPlaying = true; } }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { lastOneShot = clip; oneShotCount++; }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { lastOneShot = clip; }
     }
 
     public class Renderer : Component {
@@ -47,12 +46,10 @@ namespace UnityEngine {
         public Texture2D(int width, int height) : base("") { this.width = width; this.height = height; }
         public int width { get; private set; }
         public int height { get; private set; }
-        public byte[] imageData { get; private set; }
         public bool LoadImage(byte[] data) {
             byte[] sig = { 137, 80, 78, 71, 13, 10, 26, 10 };
             if (data == null || data.Length < 24) return false;
             for (int i = 0; i < 8; i++) if (data[i] != sig[i]) return false;
-            imageData = data;
             width = BigEndian(data, 16);
             height = BigEndian(data, 20);
             return true;
@@ -62,8 +59,7 @@ namespace UnityEngine {
 
     public class Sprite : Object {
         public Sprite(string name) { this.name = name; }
-        public Texture2D texture { get; private set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite(texture?.name) { texture = texture };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite(texture.name);
     }
 
     public class Shader : Object {
@@ -84,16 +80,14 @@ namespace UnityEngine {
         List<string> paramNames = new List<string>();
         List<float> paramValues = new List<float>();
         List<string> triggers = new List<string>();
-        List<string> states = new List<string>();
         public IReadOnlyList<string> setTriggers => triggers;
-        public IReadOnlyList<string> playedStates => states;
 
         public void AddClip(string trigger, float length, string eventMethod = null) {
             clips.Add(new Clip { trigger = trigger, length = length, eventMethod = eventMethod });
             if (trigger == OnEnableClip && isActiveAndEnabled) Begin(trigger);
         }
         public void SetTrigger(string name) { triggers.Add(name); Begin(name); }
-        public void Play(string stateName) { states.Add(stateName); Begin(stateName); }
+        public void Play(string stateName) { Begin(stateName); }
         public void SetBool(string name, bool value) => SetFloat(name, value ? 1f : 0f);
         public bool GetBool(string name) => GetFloat(name) != 0f;
         public void SetFloat(string name, float value) {

@@ -66,7 +66,6 @@ namespace UnityEngine {
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components) {
             this.name = name;
             bool rect = Array.IndexOf(components, typeof(RectTransform)) >= 0;
@@ -135,7 +134,7 @@ namespace UnityEngine {
             set { localRot = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
         }
         public Matrix4x4 worldToLocalMatrix { get { var m = Matrix4x4.identity; m.m00 = 1f / lossyScale.x; m.m11 = 1f / lossyScale.y; m.m22 = 1f / lossyScale.z; return m; } }
-        public Transform parent { get { return parentT; } set { SetParent(value); } }
+        public Transform parent { get { return parentT; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
         public Transform Find(string name) {
@@ -189,7 +188,6 @@ namespace UnityEngine {
         public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, due = Time.time + time, rate = -1f }); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, due = Time.time + time, rate = repeatRate }); }
         public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName); }
-        public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == (object)this); }
         public bool IsInvoking(string methodName) { return Engine.invokes.Exists(i => i.owner == (object)this && i.method == methodName); }
         public Coroutine StartCoroutine(IEnumerator routine) { var c = new Coroutine { owner = this, routine = routine }; Engine.Resume(c); return c; }
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
@@ -197,7 +195,6 @@ namespace UnityEngine {
             var m = Engine.Method(GetType(), methodName, value == null ? 0 : 1);
             return StartCoroutine((IEnumerator)m.Invoke(this, value == null ? null : new[] { value }));
         }
-        public void StopAllCoroutines() { Engine.coroutines.RemoveAll(c => c.owner == (object)this); }
     }
 
     public class YieldInstruction { }

@@ -30,9 +30,7 @@ namespace UnityEngine {
     }
 
     public static class QualitySettings {
-        static int level = 3;
-        public static int GetQualityLevel() { return level; }
-        public static void SetQualityLevel(int index) { level = index; }
+        public static void SetQualityLevel(int index) { Debug.Log("[quality] " + index); }
     }
 
     public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
@@ -48,7 +46,6 @@ namespace UnityEngine {
         internal static Touch[] current = new Touch[0], next = new Touch[0];
         internal static HashSet<string> buttons = new HashSet<string>(), nextButtons = new HashSet<string>();
         public static Touch[] touches { get { return (Touch[])current.Clone(); } }
-        public static int touchCount { get { return current.Length; } }
         public static bool GetButtonDown(string buttonName) { return buttons.Contains(buttonName); }
     }
 
@@ -56,7 +53,6 @@ namespace UnityEngine {
         internal static readonly List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
         internal static int pendingLevel = -1;
         public static int loadedLevel { get; internal set; }
-        public static string loadedLevelName { get { return scenes[loadedLevel].Key; } }
         public static int levelCount { get { return scenes.Count; } }
         public static int targetFrameRate { get; set; } = -1;
         public static string persistentDataPath { get { Directory.CreateDirectory(Host.DataPath); return Host.DataPath; } }
@@ -92,12 +88,9 @@ namespace UnityEngine {
         static void Set(string key, object value) { Values[key] = value; Save(); }
         public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
         public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
-        public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
         public static void SetInt(string key, int value) { Set(key, value); }
         public static void SetFloat(string key, float value) { Set(key, value); }
-        public static void SetString(string key, string value) { Set(key, value); }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
         public static void Save() {
             File.WriteAllLines(file, values.Select(kv => (kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t" + Uri.EscapeDataString(kv.Key)
                 + "\t" + Uri.EscapeDataString(Convert.ToString(kv.Value, CultureInfo.InvariantCulture))));
@@ -107,7 +100,6 @@ namespace UnityEngine {
 
     public class Camera : Behaviour {
         static readonly List<Camera> cameras = new List<Camera>();
-        public bool orthographic = true;
         public float orthographicSize = 5f, nearClipPlane = 0.3f, farClipPlane = 1000f;
         public int cullingMask = -1;
         public float aspect { get { return (float)Screen.width / Screen.height; } }

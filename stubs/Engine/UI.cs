@@ -11,7 +11,6 @@ namespace UnityEngine.Events {
     public abstract class UnityEvent<T0> {
         readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
         public void Invoke(T0 arg0) { foreach (var call in calls.ToArray()) call(arg0); }
     }
 }
@@ -30,15 +29,11 @@ namespace UnityEngine.UI {
     public class Text : MaskableGraphic {
         public string text { get; set; } = "";
     }
-    public class Selectable : UIBehaviour {
-        public bool interactable { get; set; } = true;
-    }
+    public class Selectable : UIBehaviour { }
     public class Button : Selectable { }
     public class Slider : Selectable {
         float sliderValue;
-        public float minValue { get; set; }
-        public float maxValue { get; set; } = 1f;
-        public float value { get { return sliderValue; } set { sliderValue = Mathf.Clamp(value, minValue, maxValue); } }
+        public float value { get { return sliderValue; } set { sliderValue = Mathf.Clamp01(value); } }
     }
 }
 
