@@ -31,7 +31,7 @@ namespace UnityEngine {
         public static Object[] FindObjectsOfType(Type type) {
             var found = new List<Object>();
             foreach (var go in Engine.objects)
-                if (!go.destroyed && !go.prefab && go.activeInHierarchy)
+                if (!go.destroyed && go.activeInHierarchy)
                     foreach (var c in go.components) if (type.IsInstanceOfType(c) && !c.destroyed) found.Add(c);
             var array = (Object[])Array.CreateInstance(type, found.Count);
             found.CopyTo(array);
@@ -99,11 +99,11 @@ namespace UnityEngine {
             foreach (var child in t.children) Collect(child, inactive, list);
         }
         public static GameObject Find(string name) {
-            foreach (var go in Engine.objects) if (!go.destroyed && !go.prefab && go.name == name && go.activeInHierarchy) return go;
+            foreach (var go in Engine.objects) if (!go.destroyed && go.name == name && go.activeInHierarchy) return go;
             return null;
         }
         public static GameObject FindGameObjectWithTag(string tag) {
-            foreach (var go in Engine.objects) if (!go.destroyed && !go.prefab && go.tag == tag && go.activeInHierarchy) return go;
+            foreach (var go in Engine.objects) if (!go.destroyed && go.tag == tag && go.activeInHierarchy) return go;
             return null;
         }
         internal void Send(string method, object arg) {
@@ -262,7 +262,7 @@ namespace UnityEngine {
             }
             foreach (var child in go.transform.children.ToArray()) Activate(child.go);
         }
-        internal static void AwakeScene() { foreach (var go in objects.ToArray()) if (!go.prefab && !go.destroyed && go.activeInHierarchy) Activate(go); }
+        internal static void AwakeScene() { foreach (var go in objects.ToArray()) if (!go.destroyed && go.activeInHierarchy) Activate(go); }
 
         internal static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
             var map = new Dictionary<Object, Object>();
@@ -363,7 +363,7 @@ namespace UnityEngine {
                 if (m != null) Call(i.owner, m, null);
             }
         }
-        static bool Live(Component c) { return !c.destroyed && !c.go.prefab && c.awoken && Enabled(c) && c.go.activeInHierarchy; }
+        static bool Live(Component c) { return !c.destroyed && c.awoken && Enabled(c) && c.go.activeInHierarchy; }
         // Start goes to every live component not started yet, also to those that other Starts create, before any Update.
         internal static void RunStarts() {
             for (bool any = true; any; ) {

@@ -136,12 +136,13 @@ namespace UnityEngine {
         // Marks a built object as a prefab asset: out of the scene, never awake, only a template for Instantiate.
         public static GameObject Prefab(GameObject go) {
             go.prefab = true;
+            Engine.objects.Remove(go);
             foreach (Transform child in go.transform) Prefab(child.gameObject);
             return go;
         }
 
         public static void LoadScene(int index) {
-            foreach (var go in Engine.objects.ToArray()) if (go.transform.parentT == null && !go.dontDestroy && !go.prefab) Engine.DestroyNow(go);
+            foreach (var go in Engine.objects.ToArray()) if (go.transform.parentT == null && !go.dontDestroy) Engine.DestroyNow(go);
             Engine.Purge();
             Application.pendingLevel = -1;
             Application.loadedLevel = index;
@@ -149,7 +150,7 @@ namespace UnityEngine {
             Engine.loading = true;
             try { Application.scenes[index].Value(); } finally { Engine.loading = false; }
             Engine.AwakeScene();
-            foreach (var go in Engine.objects.ToArray()) if (!go.prefab && go.activeInHierarchy) go.Send("OnLevelWasLoaded", index);
+            foreach (var go in Engine.objects.ToArray()) if (go.activeInHierarchy) go.Send("OnLevelWasLoaded", index);
         }
 
         public static void Step(float dt = 1f / 60f) {

@@ -64,7 +64,7 @@ namespace UnityEngine.EventSystems {
             foreach (var go in Engine.objects) {
                 var g = go.GetComponent<UnityEngine.UI.Graphic>();
                 var rect = go.transform as RectTransform;
-                if (g == null || rect == null || go.prefab || !g.isActiveAndEnabled || !g.raycastTarget) continue;
+                if (g == null || rect == null || !g.isActiveAndEnabled || !g.raycastTarget) continue;
                 var canvas = go.GetComponentInParent<Canvas>();
                 if (canvas != null && !canvas.enabled) continue;
                 Vector3 c = rect.position, s = Vector3.Scale(rect.lossyScale, rect.sizeDelta);
