@@ -26,7 +26,6 @@ namespace UnityEngine {
         public static void Destroy(Object obj, float t = 0f) { if (obj) Engine.Destroy(obj, t); }
         public static void DestroyObject(Object obj, float t = 0f) { Destroy(obj, t); }
         public static void DontDestroyOnLoad(Object obj) { Engine.Root(obj).dontDestroy = true; }
-        public static Object Instantiate(Object original) { var t = Engine.Root(original).transform; return Engine.Instantiate(original, t.position, t.rotation); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Instantiate(original, position, rotation); }
         public static Object[] FindObjectsOfType(Type type) {
             var found = new List<Object>();
