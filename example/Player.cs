@@ -17,9 +17,18 @@ public static class Player {
     public static void Tap(string button, Action onClick) { Tap(Find(button), onClick); }
 
     // ---- menu ----
+    // Picks a hero with the button on show. A locked one is bought with bonus kills through its bonus button, when that is
+    // shown and the game takes the kills; one still locked is left for the hero the shop offered.
     public static void ChooseHero(int hero) {
         var shop = Get<CharactersShop>("CharacterMenu");
+        string offered = shop.characterNameLbl.text;
         while (shop.characterNameLbl.text != Scenes.Heroes[hero]) Tap("CharacterMenu", shop.OnNextChar);
+        var bonus = shop.charactersParent.GetChild(hero).Find("Buttons/BonusButton").gameObject;
+        if (!shop.StartButton.activeSelf && !shop.SelectButton.activeSelf && bonus.activeInHierarchy) Tap(bonus, shop.BuyPresidentWithBonus);
+        if (!shop.StartButton.activeSelf && !shop.SelectButton.activeSelf) {
+            Console.WriteLine("[player] " + Scenes.Heroes[hero] + " is locked (not bought, not enough bonus kills): playing " + offered);
+            while (shop.characterNameLbl.text != offered) Tap("CharacterMenu", shop.OnNextChar);
+        }
         Tap(shop.StartButton.activeSelf ? shop.StartButton : shop.SelectButton, shop.OnSelectStart);
     }
     public static void StartStoryLevel(int level) {
@@ -47,6 +56,8 @@ public static class Player {
     public static void Pause() { Hud.CanvasButtonCallback(1); }
 
     public static bool Won { get { return Find("GameWinCanvas"); } }
+    // A second on the win canvas, then its Menu button: its OnClick is the canvas's PauseMenu.GoToMenu. A frame later the menu is loaded.
+    public static void MenuAfterWin() { Host.Run(1f); Tap(Find("GameWinCanvas").transform.Find("Menu").gameObject, Get<PauseMenu>("GameWinCanvas").GoToMenu); Host.Step(); }
     public static bool Lost { get { return Find("GameOverCanvas"); } }
 
     // One frame of play: shoot the nearest zombie on screen (or a bonus box), stay near the middle, jump what comes close, rage when full.

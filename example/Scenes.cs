@@ -623,9 +623,10 @@ public static class Scenes {
     }
     static GameObject WinCanvas() {
         var go = Canvas("GameWinCanvas");
+        ShopPrefabs(go.AddComponent<PauseMenu>());  // its Menu button's OnClick is PauseMenu.GoToMenu, as on the pause canvas
         Label("LevelCompleted", go.transform, 0, 250, "LEVEL COMPLETED");
         CharacterAnimation(go.transform);
-        Buttons(go.transform, -200, -300, 400, 0, "Menu", "Next");
+        Button("Menu", go.transform, 0, -300);
         foreach (var panel in DevicePanels) CharacterAnimation(Hidden(UI(panel, go.transform)).transform);
         return go;
     }

@@ -88,8 +88,8 @@ public class MenuTests : GameTest {
     [Fact]
     public void SettingsSlidersStoreTheVolumesAndPlayAndSettingsToggleTheirButtons() {
         var menu = Launch();
-        Host.Click(null, menu.OnMusicValueChanged);  // a change with no slider selected (the menu's own at start) is ignored
-        Assert.False(PlayerPrefs.HasKey(M.MUSIC_VOLUME_PREF));
+        menu.OnMusicValueChanged();  // a change with no slider selected (the menu's own at start) is ignored
+        Assert.Equal(-1f, PlayerPrefs.GetFloat(M.MUSIC_VOLUME_PREF, -1f));
         Player.Tap("Settings", menu.OnSettings);
         Assert.True(menu.settingSlidersParent.activeSelf);
         Assert.False(menu.shopButton.activeSelf);
@@ -127,6 +127,7 @@ public class MenuTests : GameTest {
         Assert.Equal("Eagle", shop.characterNameLbl.text);
         Assert.Equal("", HeroLabel(shop, 2).text);
         Assert.Equal("500", HeroLabel(shop, 2, "BonusButton").text);
+        Assert.False(Active("SelectButton"));
         Player.Tap("BuyButton", shop.BuyPresident);
         Assert.Contains("buyPresident 2", Plugin.Requests);
         Assert.Equal(0, PlayerPrefs.GetInt(G.HEROES_UNLOCKED_PREF + 2));

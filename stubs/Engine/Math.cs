@@ -151,7 +151,6 @@ namespace UnityEngine {
         public float width { get; set; }
         public float height { get; set; }
         public Rect(float x, float y, float w, float h) { this.x = x; this.y = y; width = w; height = h; }
-        public bool Contains(Vector2 p) => p.x >= x && p.x < x + width && p.y >= y && p.y < y + height;
     }
 
     public static class Random {

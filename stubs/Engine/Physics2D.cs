@@ -61,7 +61,6 @@ namespace UnityEngine {
     public struct RaycastHit2D {
         public Collider2D collider;
         public float distance;
-        public Vector2 point;
         public static implicit operator bool(RaycastHit2D h) => h.collider != null;
     }
 
@@ -184,7 +183,7 @@ namespace UnityEngine {
                 float t = Hit(c, o, d, tmax);
                 if (t >= 0 && t < best) { best = t; h.collider = c; }
             }
-            if (h.collider != null) { h.point = o + d * best; h.distance = best * d.magnitude; }
+            if (h.collider != null) h.distance = best * d.magnitude;
             return h;
         }
 

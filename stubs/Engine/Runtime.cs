@@ -90,7 +90,6 @@ namespace UnityEngine {
         public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
         public static void SetInt(string key, int value) { Set(key, value); }
         public static void SetFloat(string key, float value) { Set(key, value); }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void Save() {
             File.WriteAllLines(file, values.Select(kv => (kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t" + Uri.EscapeDataString(kv.Key)
                 + "\t" + Uri.EscapeDataString(Convert.ToString(kv.Value, CultureInfo.InvariantCulture))));
@@ -181,8 +180,9 @@ namespace UnityEngine {
         public static void Touch(Vector2 position) { Input.next = Input.next.Append(new Touch { position = position, phase = TouchPhase.Began }).ToArray(); }
         public static void PressButton(string buttonName) { Input.nextButtons.Add(buttonName); }
 
-        // A tap on a UI object, as a Button's OnClick does it: the object becomes the selected one, then its callback runs.
+        // A tap on a UI object, as a Button's OnClick does it: the object becomes the selected one, then its callback runs; a hidden one gets no tap.
         public static void Click(GameObject target, Action onClick) {
+            if (!target.activeInHierarchy) return;
             UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(target);
             onClick();
         }

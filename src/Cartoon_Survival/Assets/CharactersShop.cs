@@ -237,6 +237,7 @@ public class CharactersShop : MonoBehaviour {
 
 		if (!firstPlayed) {
 			StartButton.SetActive(false);
+			SelectButton.SetActive(isHerosUnlocked);
 		}
 
 		if (BonusText != null) {

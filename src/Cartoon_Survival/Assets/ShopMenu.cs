@@ -115,10 +115,6 @@ public class ShopMenu : MonoBehaviour {
 
 	void RefreshWeapon()
 	{
-		if (shopImagesParent == null) {
-			return;
-		}
-
 		for (int i = 0; i < shopImagesParent.childCount; i++) {
 			shopImagesParent.GetChild(i).gameObject.SetActive(i == currWeapon);
 		}

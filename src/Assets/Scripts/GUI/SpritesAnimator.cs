@@ -22,12 +22,7 @@ public class SpritesAnimator : MonoBehaviour
     public void LoadImages()
     {
         frames = new Sprite[0];
-        if (string.IsNullOrEmpty(folder))
-        {
-            return;
-        }
-
-        string path = Path.Combine(Application.persistentDataPath, "content", folder);
+        string path = Application.persistentDataPath + "/content/" + folder;
         if (!Directory.Exists(path))
         {
             return;
@@ -50,7 +45,7 @@ public class SpritesAnimator : MonoBehaviour
     void Update()
     {
         Image image = GetComponent<Image>();
-        if (frames == null || frames.Length == 0 || image == null)
+        if (frames.Length == 0)
         {
             return;
         }

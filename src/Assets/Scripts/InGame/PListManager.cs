@@ -2,32 +2,19 @@
 // with Zombie, Intro and Outro (inside every dict a <key> and its value alternate):
 // <plist version="1.0"><dict><key>Level1</key><dict><key>Donkey</key><dict><key>Zombie</key><string>Walker</string>
 // <key>Intro</key><string>...</string><key>Outro</key><string>...</string></dict>...</dict>...</dict></plist>
-using System.IO;
 using System.Linq;
-using System.Xml;
 using System.Xml.Linq;
 
 public static class PListManager
 {
     public static string GetTextFromXml(bool isIntro, int level, int character, string[] characterNamesInXml, string[] zombieNamesInXml, ref string charJokeKey)
     {
-        string path = Constants.WebServiceParameters.ZOMBIEZ_XML_DATA_PATH;
-        if (!Constants.WebServiceParameters.ZombiezJokesDownloaded || string.IsNullOrEmpty(path) || !File.Exists(path) ||
-            characterNamesInXml == null || character < 0 || character >= characterNamesInXml.Length)
+        if (!Constants.WebServiceParameters.ZombiezJokesDownloaded)
         {
             return string.Empty;
         }
 
-        XElement levels;
-        try
-        {
-            levels = XDocument.Load(path).Root.Element("dict");
-        }
-        catch (XmlException)
-        {
-            return string.Empty;
-        }
-
+        XElement levels = XDocument.Load(Constants.WebServiceParameters.ZOMBIEZ_XML_DATA_PATH).Root.Element("dict");
         XElement hero = ValueOf(ValueOf(levels, "Level" + level), characterNamesInXml[character]);
         XElement text = ValueOf(hero, isIntro ? "Intro" : "Outro");
         if (text == null || text.Value == string.Empty)
