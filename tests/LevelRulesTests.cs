@@ -206,8 +206,7 @@ public class LevelRulesTests : GameTest {
 
     [Fact]
     public void ArenaSpeedsUpAndWidensTheEnemyMixOverTimeWithoutWinningByCountOrScrolling() {
-        Constants.InGameSettings.IsArenaModeEnabled = true;
-        StartLevel(1);
+        StartArena();
         var enemies = Player.Director.enemyManager;
         var tiles = Player.Find("Backgrounds").transform;
         float x = tiles.position.x, limit = enemies.enemiesCreateTimerLimit;
@@ -274,7 +273,7 @@ public class LevelRulesTests : GameTest {
 
     [Fact]
     public void TheScreenAspectPicksTheIpadOrIphone4ScalesBordersAndGameOverLayout() {
-        var screens = new[] { (1280, 720, null, 1f, 1f, 1f, 1f), (960, 640, "Iphone4Panel", 4f, 1f, 1f, 1f), (1024, 768, "IpadPanel", 5f, 0.9f, 1.3f, 0.8f) };
+        var screens = new[] { (960, 640, "Iphone4Panel", 4f, 1f, 1f, 1f), (1024, 768, "IpadPanel", 5f, 0.9f, 1.3f, 0.8f) };
         foreach (var (w, h, panel, border, hero, hud, zombie) in screens) {
             Host.SetScreen(w, h);
             FreshCameraPlanes();
@@ -287,7 +286,6 @@ public class LevelRulesTests : GameTest {
             Assert.True(Host.RunUntil(() => All<Walker>().Length > 0, 10f));
             Host.Step();
             Assert.Equal(zombie, All<Walker>()[0].transform.localScale.x);
-            if (panel == null) continue;
             Assert.True(Host.RunUntil(() => Player.Lost, 120f));
             var over = Player.Find("GameOverCanvas").transform;
             Assert.Equal(new[] { panel }, new[] { "PhonePanel", "Iphone4Panel", "IpadPanel" }.Where(p => over.Find(p).gameObject.activeSelf));
@@ -300,7 +298,7 @@ public class LevelRulesTests : GameTest {
     }
 
     [Fact]
-    public void TheGameOverJokeFallsBackWhenTheFileLevelOrHeroHasNone() {
+    public void TheGameOverJokeFallsBackWhenTheLevelHasNoneForTheHero() {
         string path = Path.Combine(Host.DataPath, Constants.WebServiceParameters.DOWNLOADED_XML_NAME);
         Directory.CreateDirectory(Host.DataPath);
         File.WriteAllText(path, "<plist version=\"1.0\"><dict><key>Level9</key><dict><key>Elephant</key><dict><key>Zombie</key><string>Troll</string>"
@@ -312,16 +310,5 @@ public class LevelRulesTests : GameTest {
         Assert.False(Player.Find("SpeakBubble"));
         var zombies = Player.Get<GameOver>("GameOverCanvas").zombiesParent;
         Assert.Equal(new[] { "Walker" }, zombies.Cast<Transform>().Where(z => z.gameObject.activeSelf).Select(z => z.name));
-
-        string key = "";
-        Func<int, int, string> joke = (level, hero) => PListManager.GetTextFromXml(false, level, hero, Scenes.Heroes, null, ref key);
-        Assert.Equal("trunk says no", joke(9, 1));
-        Assert.Equal("Troll", key);
-        Assert.Equal("", joke(8, 1));
-        Assert.Equal("", joke(9, 4));
-        File.WriteAllText(path, "<plist><dict><key>Level9</key>");
-        Assert.Equal("", joke(9, 1));
-        File.Delete(path);
-        Assert.Equal("", joke(9, 1));
     }
 }

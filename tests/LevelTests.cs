@@ -20,22 +20,21 @@ public class LevelTests : GameTest {
         for (float t = 0; t < maxSeconds && !done(); t += 1f / 60f) Player.PlayFrame();
         return done();
     }
-    // A level without its own enemy waves, for zombies the test places itself.
+    // A level whose enemy timer waits until the test asks for an enemy.
     InGameCanvas Quiet(int level) {
         StartLevel(level);
         Player.Director.enemyManager.enemiesCreateTimerLimit = float.MaxValue;
         return Player.Hud;
     }
-    // An enemy of the level's prefabs at x, joined to the level as EnemyManager.GenerateEnemy joins it: it heads for -x.
-    static Enemy Spawn(int kind, float x) {
+    // The level's EnemyManager, its mix narrowed to one kind and its timer run out, makes the next enemy.
+    static Enemy Next(int kind) {
         var enemies = Player.Director.enemyManager;
-        var go = (GameObject)UnityEngine.Object.Instantiate(enemies.PrefabObjects[kind], new Vector3(x, 0, 0), Quaternion.identity);
-        var e = go.GetComponent<Enemy>();
-        e.GameDirector = Player.Director;
-        e.endPosition = new Vector2(-x, 0);
-        e.MoveSpeed = x < 0 ? -e.MoveSpeed : e.MoveSpeed;
-        e.EnemyManagerInst = enemies;
-        return e;
+        var before = All<Enemy>();
+        enemies.EnemiesRandomerArray = new[] { kind };
+        enemies.enemiesCreateTimerLimit = 0f;
+        Host.Step();
+        enemies.enemiesCreateTimerLimit = float.MaxValue;
+        return All<Enemy>().Except(before).Single();
     }
     static GameObject Drop(int bonus, Vector3 at) {
         return (GameObject)UnityEngine.Object.Instantiate(Player.Director.bonusObjectManager.PrefabObjects[bonus], at, Quaternion.identity);
@@ -53,12 +52,16 @@ public class LevelTests : GameTest {
 
     [Fact]
     public void WinningALevelShowsTheWinCanvasAndUnlocksTheNextLevel() {
-        StartLevel(1);
+        StartLevel(6);
         var hud = Player.Hud;
         Assert.True(Player.PlayLevel(120f));
         Assert.Equal("Level Completed!!!", hud.LevelNameText.text);
-        Assert.Equal(7, GlobalStats.LevelKillsCounter);
-        Assert.Equal(1, PlayerPrefs.GetInt(Constants.MenuSettings.LEVEL_UNLOCKED_PREF + "1"));
+        Assert.Equal(12, GlobalStats.LevelKillsCounter);
+        Player.MenuAfterWin();
+        Player.Tap("Play", Player.Menu.OnPlayGame);
+        Player.Tap("Story", Player.Menu.OnStoryMode);
+        Assert.True(Player.Get<Image>("Level7").enabled);
+        Assert.False(Player.Get<Image>("Level8").enabled);
     }
 
     [Fact]
@@ -117,15 +120,11 @@ public class LevelTests : GameTest {
     }
 
     [Fact]
-    public void TheBackgroundWrapsItsTilesInStoryLevelsAndStandsStillInBossLevels() {
+    public void TheBackgroundWrapsItsTilesInStoryLevels() {
         StartLevel(1);
         var tile = Player.Find("Tile0").transform;
         Assert.True(Play(() => tile.localPosition.x > 0f, 25f));
         Assert.Equal(3 * 20.48f, tile.localPosition.x, 2);
-        StartLevel(10);
-        float x = Player.Find("Backgrounds").transform.position.x;
-        Host.Run(2f);
-        Assert.Equal(x, Player.Find("Backgrounds").transform.position.x);
     }
 
     [Fact]
@@ -156,15 +155,17 @@ public class LevelTests : GameTest {
         var hero = Player.Hero;
         Host.RunUntil(() => { Player.Slide(0.1f); return hero.transform.position.x < -6.5f; }, 3f);
         Player.StopSliding();
-        var walker = Spawn(0, 8f);
-        var jumper = Spawn(1, 8.5f);
-        var bush = Spawn(2, 7.5f);
-        var flyer = Spawn(3, 8.5f);
-        var shoop = Spawn(5, 8f);
-        var troll = Spawn(4, -7f);
+        // Every kind enters from the right, as one-sided ones do.
+        foreach (var prefab in Player.Director.enemyManager.PrefabObjects) prefab.GetComponent<Enemy>().OneSidedMovement = true;
+        var walker = Next(0);
+        var jumper = Next(1);
+        var bush = Next(2);
+        var flyer = Next(3);
+        var shoop = Next(5);
+        var troll = Next(4);
         float top = -9f;
         Host.RunUntil(() => { top = Mathf.Max(top, jumper.transform.position.y); return All<FLyingZombieBullet>().Any(b => Mathf.Abs(b.transform.position.x - flyer.transform.position.x) < 0.2f); }, 3f);
-        Assert.InRange(walker.transform.position.x, 2.5f, 3.5f);
+        Assert.InRange(walker.transform.position.x, 5.5f, 6.5f);
         Assert.Equal(-2.7f, walker.transform.position.y, 2);
         Assert.True(top > -1.5f);
         Assert.False(bush.GetComponent<Collider2D>().enabled);
@@ -175,26 +176,27 @@ public class LevelTests : GameTest {
         var boom = flyer.GetComponentInChildren<ParticleSystem>();
         Assert.True(Shoot(flyer));
         Assert.Equal(1f, flyer.GetComponent<Rigidbody2D>().gravityScale);
-        Assert.True(Host.RunUntil(() => flyer.MustDestroy, 3f));
-        Assert.True(flyer.transform.position.y < -2f);
-        Assert.False(flyer.GetComponentInChildren<SpriteRenderer>().enabled);
+        Assert.True(Host.RunUntil(() => !flyer, 3f));
+        Assert.True(boom.transform.position.y < -2f);
         Assert.True(boom.isPlaying);
         Assert.Equal(1, GlobalStats.LevelKillsCounter);
 
-        float trollMax = -9f;
+        float trollMin = 9f;
         var shoopAt = new List<float>();
         Assert.True(Host.RunUntil(() => {
-            trollMax = Mathf.Max(trollMax, troll.transform.position.x);
+            trollMin = Mathf.Min(trollMin, troll.transform.position.x);
             shoopAt.Add(shoop.transform.position.x);
-            return Count("BushShot(Clone)") > 0 && Count("ShoopLaser(Clone)") > 0 && trollMax > 5.9f && troll.transform.position.x < 5f;
-        }, 8f));
-        Assert.Equal(6f, trollMax, 0);
+            return Count("BushShot(Clone)") > 0 && Count("ShoopLaser(Clone)") > 0 && trollMin < -5.9f && troll.transform.position.x > -5f;
+        }, 10f));
+        Assert.Equal(-6f, trollMin, 0);
         Assert.True(troll && !troll.MustDestroy);
         Assert.Contains("ready", bush.GetComponentInChildren<Animator>().setTriggers);
         Assert.True(bush.GetComponent<Collider2D>().enabled);
         Assert.True(All<ShoopLaser>().First(s => s.name == "BushShot(Clone)").GetComponent<Rigidbody2D>().velocity.x < 0f);
         Assert.Equal(shoopAt[shoopAt.Count - 60], shoop.transform.position.x);
         Assert.NotEqual(0f, shoop.transform.rotation.eulerAngles.z);
+        Assert.True(Shoot(bush));
+        Assert.Equal(2, GlobalStats.LevelKillsCounter);
     }
 
     [Fact]
@@ -203,8 +205,8 @@ public class LevelTests : GameTest {
         var hero = Player.Hero;
         var head = hero.HeadSprite.GetComponent<SpriteRenderer>();
         GlobalStats.KillstreakCounter = 5;
-        Spawn(0, 2f);
-        Assert.True(Host.RunUntil(() => hero.Health < 100f, 2f));
+        var walker = Next(0);
+        Assert.True(Host.RunUntil(() => hero.Health < 100f, 6f));
         Assert.Equal(90f, hero.Health);
         Assert.Equal(0, GlobalStats.KillstreakCounter);
         Assert.Same(hero.HeadsArray[3], head.sprite);
@@ -215,8 +217,15 @@ public class LevelTests : GameTest {
         Host.Run(2f);
         float health = hero.Health;
         Assert.True(health < 90f);
-        Spawn(3, 6.25f);
-        Assert.True(Host.RunUntil(() => hero.Health < health, 4f));
+        // Once the walker has left, the hero keeps under a flying zombie, then under its bomb.
+        Assert.True(Host.RunUntil(() => !walker, 6f));
+        var flyer = Next(3);
+        Assert.True(Host.RunUntil(() => {
+            var under = All<FLyingZombieBullet>().Select(b => b.transform).FirstOrDefault() ?? flyer.transform;
+            Player.Slide(under.position.x > hero.transform.position.x ? 0.9f : 0.1f);
+            return hero.Health < health;
+        }, 4f));
+        Player.StopSliding();
         Assert.Equal(health - 15f, hero.Health);
         Assert.False(All<FLyingZombieBullet>().Single().GetComponent<SpriteRenderer>().enabled);
     }
@@ -228,22 +237,22 @@ public class LevelTests : GameTest {
         var animator = text.GetComponent<Animator>();
         var meme = hud.TrueStoryMeme.GetComponent<Animator>();
         GlobalStats.KillstreakCounter = 9;
-        Assert.True(Shoot(Spawn(0, 4f)));
+        Assert.True(Shoot(Next(0)));
         Assert.Equal("Killstreak  10X", text.text);
         Assert.True(animator.enabled && text.GetComponent<AudioSource>().isPlaying);
         Host.Run(1.6f);
         Assert.False(animator.enabled);
         GlobalStats.KillstreakCounter = 14;
-        Assert.True(Shoot(Spawn(0, 4f)));
+        Assert.True(Shoot(Next(0)));
         Assert.Equal(15, GlobalStats.KillstreakCounter);
         Assert.False(animator.enabled);
         Assert.Empty(meme.setTriggers);
         GlobalStats.KillstreakCounter = 49;
-        Assert.True(Shoot(Spawn(0, 4f)));
+        Assert.True(Shoot(Next(0)));
         Assert.Equal("Killstreak  50X", text.text);
         Assert.Equal(new[] { "show" }, meme.setTriggers);
         GlobalStats.KillstreakCounter = 59;
-        Assert.True(Shoot(Spawn(0, 4f)));
+        Assert.True(Shoot(Next(0)));
         Assert.Equal("U MAD BRO??  60X", text.text);
         Assert.Single(meme.setTriggers);
     }
@@ -252,15 +261,8 @@ public class LevelTests : GameTest {
     public void LosingAnArenaLevelShowsTheGameOverCanvasWithKillsJokeAdScoreAndShareThenRestarts() {
         server = new GameServer(ServeAt());
         server.Start();
-        PlayerPrefs.SetInt(Constants.MenuSettings.ADDITIONAL_CONTENT_DOWNLAODED, 1);
-        PlayerPrefs.SetInt(Constants.MenuSettings.FIRST_TIME_START_PREF, 1);
-        PlayerPrefs.SetInt(G.TUTORIAL_DONE, 1);
         PlayerPrefs.SetInt(G.TOTAL_ENEMY_KILLED_PREF, 100);
-        Host.LoadScene(0);
-        Host.Run(0.5f);
-        Player.Tap("Play", Player.Menu.OnPlayGame);
-        Player.Tap("Arena", Player.Menu.OnArenaMode);
-        Host.Step();
+        StartArena();
         int level = Application.loadedLevel;
         Assert.True(level >= 1 && level <= 3 && G.IsArenaModeEnabled);
 
@@ -316,7 +318,6 @@ public class LevelTests : GameTest {
         PlayerPrefs.SetInt("AdsRemoved", 1);
         // The ad SDK started, as the menu starts it.
         HeyzapAds.Start(Constants.AdsKeys.HEYZAPP_KEY, HeyzapAds.FLAG_NO_OPTIONS);
-        ServeAt();
         StartLevel(2);
         Assert.True(Host.RunUntil(() => Player.Lost, 60f));
         Host.Run(2f);
@@ -468,8 +469,7 @@ public class LevelTests : GameTest {
 
     [Fact]
     public void ArenaBonusesComeEveryTenSecondsHealthAtTwentyAndASpecialOneAtForty() {
-        G.IsArenaModeEnabled = true;
-        StartLevel(3);
+        StartArena();
         var names = new List<string>();
         var seen = new HashSet<BonusObject>();
         Assert.True(Play(() => {

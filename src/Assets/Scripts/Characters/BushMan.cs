@@ -47,14 +47,6 @@ public class BushMan : Walker {
 			if (IsInvoking(Constants.MethodNames.ENEMY_PROCESS_SHOOT_METHOD_NAME)) {
 				CancelInvoke(Constants.MethodNames.ENEMY_PROCESS_SHOOT_METHOD_NAME);
 			}
-
-			//increment killstreak here
-			GlobalStats.LevelKillsCounter++;
-			GlobalStats.BonusKillCounter++;
-			GlobalStats.KillstreakCounter++;
-			
-			//lets run global checker		
-			EnemyManagerInst.ShowKillStreakStatus();
 		}
 	}	
 
