@@ -23,9 +23,10 @@ public static class Player {
         var shop = Get<CharactersShop>("CharacterMenu");
         string offered = shop.characterNameLbl.text;
         while (shop.characterNameLbl.text != Scenes.Heroes[hero]) Tap("CharacterMenu", shop.OnNextChar);
+        Func<bool> locked = () => !shop.StartButton.activeSelf && !shop.SelectButton.activeSelf;
         var bonus = shop.charactersParent.GetChild(hero).Find("Buttons/BonusButton").gameObject;
-        if (!shop.StartButton.activeSelf && !shop.SelectButton.activeSelf && bonus.activeInHierarchy) Tap(bonus, shop.BuyPresidentWithBonus);
-        if (!shop.StartButton.activeSelf && !shop.SelectButton.activeSelf) {
+        if (locked() && bonus.activeInHierarchy) Tap(bonus, shop.BuyPresidentWithBonus);
+        if (locked()) {
             Console.WriteLine("[player] " + Scenes.Heroes[hero] + " is locked (not bought, not enough bonus kills): playing " + offered);
             while (shop.characterNameLbl.text != offered) Tap("CharacterMenu", shop.OnNextChar);
         }

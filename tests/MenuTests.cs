@@ -25,12 +25,8 @@ public class MenuTests : GameTest {
     static bool Active(string name) { return Player.Find(name); }
 
     // A returning player (content downloaded, hero chosen) opens the game.
-    static MainMenu Launch() {
-        PlayerPrefs.SetInt(M.ADDITIONAL_CONTENT_DOWNLAODED, 1);
-        PlayerPrefs.SetInt(M.FIRST_TIME_START_PREF, 1);
-        PlayerPrefs.SetInt(M.SELECTED_CHARACTER_PREF, 0);
-        Host.LoadScene(0);
-        Host.Step();
+    MainMenu Launch() {
+        StartLevel(0);
         return Player.Menu;
     }
     static CharactersShop OpenHeroes(MainMenu menu) {
