@@ -315,8 +315,11 @@ public class MenuTests : GameTest {
     public void ArenaModeLoadsAnUnlockedLevelWithArenaRules() {
         var menu = Launch();
         Player.Tap("Play", menu.OnPlayGame);
+        int seed = 0;
+        do Host.Seed(++seed); while (UnityEngine.Random.Range(1, 5) != 4);
+        Host.Seed(seed);
         Player.Tap("Arena", menu.OnArenaMode);
-        Assert.InRange(Application.loadedLevel, 1, 5);
+        Assert.Equal(4, Application.loadedLevel);  // the highest of the unlocked levels 1-4 can be drawn
         Assert.True(G.IsArenaModeEnabled);
         Assert.Contains(Plugin.Events, e => e.Key == "ArenaModeSelected");
         Host.Step();
@@ -325,14 +328,14 @@ public class MenuTests : GameTest {
 
     [Fact]
     public void ArenaPlaysTheLevelBeforeABossLevelInstead() {
-        for (int i = 1; i <= 11; i++) PlayerPrefs.SetInt(M.LEVEL_UNLOCKED_PREF + i, 1);
+        for (int i = 1; i <= 20; i++) PlayerPrefs.SetInt(M.LEVEL_UNLOCKED_PREF + i, 1);
         var menu = Launch();
         Player.Tap("Play", menu.OnPlayGame);
         int seed = 0;
-        do Host.Seed(++seed); while (UnityEngine.Random.Range(1, 11) != 10);
+        do Host.Seed(++seed); while (UnityEngine.Random.Range(1, 21) != 20);
         Host.Seed(seed);
         Player.Tap("Arena", menu.OnArenaMode);
-        Assert.Equal(9, Application.loadedLevel);
+        Assert.Equal(19, Application.loadedLevel);  // all levels unlocked: the last, a boss level, gives way to the one before
     }
 
     [Fact]

@@ -109,9 +109,9 @@ public static class Constants {
 	}
 
 	public static class WebServiceParameters {
-		public const string JOKES_URL = "http://api.gamesite.example/zombiez/jokes.xml";
+		public const string JOKES_URL = "https://api.gamesite.example/zombiez/jokes.xml";
 		public const string DOWNLOADED_XML_NAME = "zombiez_jokes.xml";
-		public const string UNLOCK_DATA_URL = "http://api.gamesite.example/zombiez/unlocks.xml";
+		public const string UNLOCK_DATA_URL = "https://api.gamesite.example/zombiez/unlocks.xml";
 		public const string DOWNLOADED_UNLOCK_DATA = "unlock_data.xml";
 		public const string URL_STRING = "http://api.gamesite.example/zombiez/score";
 		public const string DEVICE_ID_KEY = "device_id";

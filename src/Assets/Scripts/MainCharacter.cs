@@ -314,7 +314,7 @@ public class MainCharacter : Character
 
 			if(!gotChainsaw)
 			{
-				HeadSprite.GetComponent <SpriteRenderer>().sprite = HeadsArray[0];
+				HeadSprite.GetComponent <SpriteRenderer>().sprite = HeadsArray[isInRage ? 1 : 0];
 			}
 		}
 	}

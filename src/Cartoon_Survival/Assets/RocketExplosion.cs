@@ -22,7 +22,7 @@ public class RocketExplosion : MonoBehaviour {
 
 		AudioSource audio = GetComponent<AudioSource> ();
 		float volume = PlayerPrefs.GetFloat (Constants.MenuSettings.SFX_VOLUME_PREF, 0.5f);
-		audio.volume = volume;
+		if (audio) audio.volume = volume;
 		if (audio && !audio.isPlaying) {
 			audio.Play ();
 		}

@@ -66,7 +66,7 @@ public class Boss : Enemy
 		shootDirection = new Vector2(-1f, 0f);
 
 		audioSource = GetComponent<AudioSource>();
-		audioSource.volume = PlayerPrefs.GetFloat(Constants.MenuSettings.SFX_VOLUME_PREF);
+		audioSource.volume = PlayerPrefs.GetFloat(Constants.MenuSettings.SFX_VOLUME_PREF, 0.5f);
 		
 		if (BossNumber == 3) {
 			Invoke("StartFlying", 1f);
@@ -237,7 +237,7 @@ public class Boss : Enemy
 		GetHit(damage);
 		if (LifeBarOn) {
 			float oldScaleX = LifeBarOn.transform.localScale.x;
-			float newScaleX = Health-(damage/StartHealth);
+			float newScaleX = Health;
 			newScaleX /= StartHealth;
 			LifeBarOn.transform.localScale = new Vector3(newScaleX, LifeBarOn.transform.localScale.y);
 		}

@@ -42,7 +42,7 @@ public class BaseManager : MonoBehaviour {
 		MiliSecondsCounter += Time.deltaTime;
 		if (MiliSecondsCounter >= 1f) 
 		{
-			MiliSecondsCounter = 0;
+			MiliSecondsCounter -= 1f;
 			SecondsCounter++;
 		}
 	}

@@ -97,9 +97,9 @@ public class MainMenu : MonoBehaviour
 	
 	// url for zip archives with additional game content
 	private string content_zip_url = "";
-	private string content_zip_default = "http://files.gamesite.example/content/content.zip";
-	private string content_zip_512 = "http://files.gamesite.example/content/content_512.zip";
-	private string content_zip_1024 = "http://files.gamesite.example/content/content_1024.zip";
+	private string content_zip_default = "https://files.gamesite.example/content/content.zip";
+	private string content_zip_512 = "https://files.gamesite.example/content/content_512.zip";
+	private string content_zip_1024 = "https://files.gamesite.example/content/content_1024.zip";
 	
 	#endregion
 	
@@ -209,6 +209,10 @@ public class MainMenu : MonoBehaviour
 				{
 					
 					Console.WriteLine(theEntry.Name);
+					if (!Path.GetFullPath(folderPath + "/" + theEntry.Name).StartsWith(Path.GetFullPath(folderPath) + Path.DirectorySeparatorChar))
+					{
+						continue;
+					}
 					
 					string directoryName = Path.GetDirectoryName(theEntry.Name);
 					string fileName      = Path.GetFileName(theEntry.Name);
@@ -461,7 +465,7 @@ public class MainMenu : MonoBehaviour
 	{
 		NativePlugin.AppboyLogEvent ("ArenaModeSelected", string.Empty);
 		Constants.InGameSettings.IsArenaModeEnabled = true;
-		int unlockedLevelsCount = 1;
+		int unlockedLevelsCount = Application.levelCount - 1;
 		for(int i = 1; i < Application.levelCount; i++)
 		{
 			
@@ -474,7 +478,7 @@ public class MainMenu : MonoBehaviour
 				break;
 			}
 		}
-		int level = UnityEngine.Random.Range(1, unlockedLevelsCount);
+		int level = UnityEngine.Random.Range(1, unlockedLevelsCount + 1);
 		
 		if(level % 10 == 0)
 		{
@@ -520,9 +524,9 @@ public class MainMenu : MonoBehaviour
 		int startIdx = 3;
 		for(int j = 0; j < worldParents.Length; j++)
 		{
-			for(int i = startIdx; i < worldParents[currentWorldIndex].transform.childCount; i++)
+			for(int i = startIdx; i < worldParents[j].transform.childCount; i++)
 			{
-				var level = worldParents[currentWorldIndex].transform.GetChild(i);
+				var level = worldParents[j].transform.GetChild(i);
 				if (level.GetComponent<SpritesAnimator>())
 				{
 					level.GetComponent<SpritesAnimator>().enabled = true;
