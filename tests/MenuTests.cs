@@ -23,6 +23,8 @@ public class MenuTests : GameTest {
     static Text Txt(Transform t, string path) { return t.Find(path).GetComponent<Text>(); }
     static Text HeroLabel(CharactersShop s, int hero, string button = "BuyButton") { return Txt(s.charactersParent, Scenes.Heroes[hero] + "/Buttons/" + button + "/Label"); }
     static bool Active(string name) { return Player.Find(name); }
+    // Seeds the engine so that the arena's next draw, Random.Range(1, max), gives value.
+    static void SeedArenaDraw(int max, int value) { int seed = 0; do Host.Seed(++seed); while (UnityEngine.Random.Range(1, max) != value); Host.Seed(seed); }
 
     // A returning player (content downloaded, hero chosen) opens the game.
     MainMenu Launch() {
@@ -315,9 +317,7 @@ public class MenuTests : GameTest {
     public void ArenaModeLoadsAnUnlockedLevelWithArenaRules() {
         var menu = Launch();
         Player.Tap("Play", menu.OnPlayGame);
-        int seed = 0;
-        do Host.Seed(++seed); while (UnityEngine.Random.Range(1, 5) != 4);
-        Host.Seed(seed);
+        SeedArenaDraw(5, 4);
         Player.Tap("Arena", menu.OnArenaMode);
         Assert.Equal(4, Application.loadedLevel);  // the highest of the unlocked levels 1-4 can be drawn
         Assert.True(G.IsArenaModeEnabled);
@@ -331,9 +331,7 @@ public class MenuTests : GameTest {
         for (int i = 1; i <= 20; i++) PlayerPrefs.SetInt(M.LEVEL_UNLOCKED_PREF + i, 1);
         var menu = Launch();
         Player.Tap("Play", menu.OnPlayGame);
-        int seed = 0;
-        do Host.Seed(++seed); while (UnityEngine.Random.Range(1, 21) != 20);
-        Host.Seed(seed);
+        SeedArenaDraw(21, 20);
         Player.Tap("Arena", menu.OnArenaMode);
         Assert.Equal(19, Application.loadedLevel);  // all levels unlocked: the last, a boss level, gives way to the one before
     }
