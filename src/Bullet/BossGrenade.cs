@@ -30,7 +30,7 @@ public class BossGrenade : Bullet
             chainSaw.PlayHitSound();
         }
 
-        if (coll2D.gameObject.tag == "Ground" || coll2D.gameObject.tag == "Character")
+        if (coll2D.gameObject.tag == Constants.ObjectTags.GROUND_TAG || coll2D.gameObject.tag == Constants.ObjectTags.CHARACTER_TAG)
         {
             if (tag == Constants.ObjectTags.BULLET_TAG)
             {

@@ -50,7 +50,7 @@ public class Bullet : MonoBehaviour
             chainSaw.PlayHitSound();
         }
 
-        if (coll2D.gameObject.tag == "Ground")
+        if (coll2D.gameObject.tag == Constants.ObjectTags.GROUND_TAG)
         {
             if (tag == Constants.ObjectTags.BULLET_TAG)
             {

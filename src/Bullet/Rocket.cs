@@ -39,7 +39,7 @@ public class Rocket : Bullet
 
     void OnTriggerEnter2D(Collider2D coll2D)
     {
-        if (coll2D.gameObject.tag == "Ground" || coll2D.gameObject.tag == "Enemy")
+        if (coll2D.gameObject.tag == Constants.ObjectTags.GROUND_TAG || coll2D.gameObject.tag == Constants.ObjectTags.ENEMY_TAG)
         {
             if (transform.childCount > 1)
             {

@@ -50,7 +50,7 @@ public class ShoopLaser : Bullet
 
     void OnTriggerEnter2D(Collider2D coll2D)
     {
-        if (coll2D.gameObject.tag == "Ground" || coll2D.gameObject.tag == "Character")
+        if (coll2D.gameObject.tag == Constants.ObjectTags.GROUND_TAG || coll2D.gameObject.tag == Constants.ObjectTags.CHARACTER_TAG)
         {
             DestroyBullet();
         }

@@ -40,8 +40,8 @@ public class BonusObject : MonoBehaviour {
         MoveBonus();
 
         if (camPlanes != null) {
-            Vector3 minPlanePoint = -camPlanes[0].normal * camPlanes[0].distance;
-            Vector3 maxPlanePoint = -camPlanes[1].normal * camPlanes[1].distance;
+            Vector3 minPlanePoint = -camPlanes[Constants.CameraClipPlanes.LEFT_PLANE].normal * camPlanes[Constants.CameraClipPlanes.LEFT_PLANE].distance;
+            Vector3 maxPlanePoint = -camPlanes[Constants.CameraClipPlanes.RIGHT_PLANE].normal * camPlanes[Constants.CameraClipPlanes.RIGHT_PLANE].distance;
 
             if (transform.position.x >= minPlanePoint.x && transform.position.x <= maxPlanePoint.x) {
                 appearedOnScreen = true;

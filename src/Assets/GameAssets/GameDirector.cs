@@ -36,7 +36,7 @@ public class GameDirector : MonoBehaviour {
     void Awake() {
         GameObject.Find("BackgroundMusic").GetComponent<AudioSource>().volume = PlayerPrefs.GetFloat(Constants.MenuSettings.MUSIC_VOLUME_PREF, 0.5f);
 
-        Constants.InGameSettings.IsBossLevel = Application.loadedLevel % 10 == 0 ? true : false;
+        Constants.InGameSettings.IsBossLevel = Application.loadedLevel % Constants.MenuSettings.LEVEL_COUNT_PER_WORLD == 0 ? true : false;
     }
 
     void Start() {

@@ -397,17 +397,14 @@ public class MainCharacter : Character
 	{
 		switch(index)
 		{
-		//BONUS_HEALTH
-		case 6:
+		case (int)BonusObject.BonusType.HealthBonus:
 			Health += Constants.InGameSettings.BONUS_HEALTH_VALUE;
 			Health = Health > startHealth?startHealth:Health;
 			break;
-		//BONUS_MINIMIZE
-		case 7:
+		case (int)BonusObject.BonusType.MinimizeEnemiesBonus:
 			enemyManagerInstance.MinimizeEnemies();
 			break;
-		//BONUS_SMALL
-		case 8:
+		case (int)BonusObject.BonusType.MinimizeCharacterBonus:
 			Minimized = true;
 			this.transform.localScale = new Vector3(
 				Constants.InGameSettings.CHARACTER_MINIMIZE_SCALE_CONST, 

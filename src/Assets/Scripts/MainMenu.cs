@@ -480,7 +480,7 @@ public class MainMenu : MonoBehaviour
 		}
 		int level = UnityEngine.Random.Range(1, unlockedLevelsCount + 1);
 		
-		if(level % 10 == 0)
+		if(level % Constants.MenuSettings.LEVEL_COUNT_PER_WORLD == 0)
 		{
 			level--;
 		}

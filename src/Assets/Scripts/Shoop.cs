@@ -104,7 +104,7 @@ public class Shoop : FlyingRage {
 			if(this.transform.position.x >= shootPosition.x && !readyToShoot)
 			{
 				readyToShoot = true;
-				InvokeRepeating ("ProcessShoot", shootInterval, shootInterval);
+				InvokeRepeating (Constants.MethodNames.ENEMY_PROCESS_SHOOT_METHOD_NAME, shootInterval, shootInterval);
 				rotateAround = true;
 				if (shootPosition.x > 0f) 
 				{
@@ -122,7 +122,7 @@ public class Shoop : FlyingRage {
 			if(this.transform.position.x <= shootPosition.x && !readyToShoot)
 			{
 				readyToShoot = true;
-				InvokeRepeating ("ProcessShoot", shootInterval, shootInterval);
+				InvokeRepeating (Constants.MethodNames.ENEMY_PROCESS_SHOOT_METHOD_NAME, shootInterval, shootInterval);
 				rotateAround = true;
 				if (shootPosition.x > 0f) 
 				{
