@@ -132,7 +132,6 @@ namespace UnityEngine {
             get { return parentT == null ? localRot : parentT.rotation * localRot; }
             set { localRot = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
         }
-        public Matrix4x4 worldToLocalMatrix { get { var m = Matrix4x4.identity; m.m00 = 1f / lossyScale.x; m.m11 = 1f / lossyScale.y; m.m22 = 1f / lossyScale.z; return m; } }
         public Transform parent { get { return parentT; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }

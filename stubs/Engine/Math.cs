@@ -134,11 +134,6 @@ namespace UnityEngine {
         public static float Sign(float f) => f >= 0f ? 1f : -1f;
     }
 
-    public struct Matrix4x4 {
-        public float m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33;
-        public static Matrix4x4 identity => new Matrix4x4 { m00 = 1, m11 = 1, m22 = 1, m33 = 1 };
-    }
-
     public struct Plane {
         public Vector3 normal { get; set; }
         public float distance { get; set; }

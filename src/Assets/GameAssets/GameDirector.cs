@@ -274,8 +274,7 @@ public class GameDirector : MonoBehaviour {
     IEnumerator PostDataToServerThread(string locationString) {
         string url = Constants.WebServiceParameters.URL_STRING;
         WWWForm form = new WWWForm();
-        string uniqueIdentifier = "DevelopmentDeviceId";
-        uniqueIdentifier = SystemInfo.deviceUniqueIdentifier;
+        string uniqueIdentifier = SystemInfo.deviceUniqueIdentifier;
 
         form.AddField(Constants.WebServiceParameters.DEVICE_ID_KEY, uniqueIdentifier);
         form.AddField(Constants.WebServiceParameters.HERO_NAME_KEY, characterManager.CurrentCharacter.HeroName);

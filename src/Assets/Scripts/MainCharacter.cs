@@ -289,16 +289,15 @@ public class MainCharacter : Character
 	{
 		bool stopRun = true;
 
-		SpriteRenderer[] sprites = new SpriteRenderer[0];
-		sprites = gameObject.GetComponentsInChildren<SpriteRenderer>();
+		SpriteRenderer[] sprites = gameObject.GetComponentsInChildren<SpriteRenderer>();
 
 		foreach(SpriteRenderer sp in sprites)
 		{
-			Color spriteColor = sp.GetComponent <SpriteRenderer>().color;
+			Color spriteColor = sp.color;
 			spriteColor = new Color(spriteColor.r, spriteColor.g, spriteColor.b, 
 			                        spriteColor.a - Time.fixedDeltaTime  * hitAnimationFadeSpeed);
 
-			sp.GetComponent <SpriteRenderer>().color = spriteColor;
+			sp.color = spriteColor;
 
 			if(spriteColor.a > 0)
 			{
@@ -323,16 +322,15 @@ public class MainCharacter : Character
 	{
 		bool stopRun = true;
 		
-		SpriteRenderer[] sprites = new SpriteRenderer[0];
-		sprites = gameObject.GetComponentsInChildren<SpriteRenderer>();
+		SpriteRenderer[] sprites = gameObject.GetComponentsInChildren<SpriteRenderer>();
 		
 		foreach(SpriteRenderer sp in sprites)
 		{
-			Color spriteColor = sp.GetComponent <SpriteRenderer>().color;
+			Color spriteColor = sp.color;
 			spriteColor = new Color(spriteColor.r, spriteColor.g, spriteColor.b, 
 			                        spriteColor.a + Time.deltaTime  * hitAnimationFadeSpeed);
 			
-			sp.GetComponent <SpriteRenderer>().color = spriteColor;
+			sp.color = spriteColor;
 			
 			if(spriteColor.a < 1)
 			{

@@ -114,8 +114,6 @@ public class MainMenu : MonoBehaviour
 	{
 		int count = mainMenuButtons.Length;
 		
-		float scale = mainMenuButtons[0].worldToLocalMatrix.m00 / 64;
-		
 		float offset = mainMenuCanvas.GetComponent<RectTransform>().sizeDelta.x / count;
 		
 		float leftBorder = (mainMenuCanvas.GetComponent<RectTransform>().sizeDelta.x - (count - 1) * offset - mainMenuButtons[0].sizeDelta.x) * 0.5f;
@@ -359,9 +357,6 @@ public class MainMenu : MonoBehaviour
 		arenaModeActive = false;
 		currentWorldIndex = 0;
 		NativePlugin.Authenticate();
-		
-		float defaultRatio = DeviceOptions.Round((float)Screen.width / (float)Screen.height, 2);
-		
 		
 		if (Screen.height < 720)
 		{

@@ -236,9 +236,7 @@ public class Boss : Enemy
 
 		GetHit(damage);
 		if (LifeBarOn) {
-			float oldScaleX = LifeBarOn.transform.localScale.x;
-			float newScaleX = Health;
-			newScaleX /= StartHealth;
+			float newScaleX = Health / StartHealth;
 			LifeBarOn.transform.localScale = new Vector3(newScaleX, LifeBarOn.transform.localScale.y);
 		}
 		

@@ -9,8 +9,7 @@ public class AlphaAnimation : MonoBehaviour
 
 	public void OnDisable() 
 	{
-		float alphaValue = image.color.a;
-		alphaValue = backUpAlpha;
+		float alphaValue = backUpAlpha;
 		
 		Color tempColor = image.color;
 		tempColor.a = alphaValue;
@@ -23,8 +22,7 @@ public class AlphaAnimation : MonoBehaviour
 		alphaAnimDirectionAdd = true;
 		backUpAlpha = image.color.a;
 		
-		float alphaValue = image.color.a;
-		alphaValue = 0f;
+		float alphaValue = 0f;
 		
 		Color tempColor = image.color;
 		tempColor.a = alphaValue;
